@@ -384,9 +384,8 @@ public class Player : MonoBehaviour
 		}
 		mGUI.SetShield(mShield);
 
-        // Divides by 5 rather than 4, so after a hit 3 charges show as 0.6 while a pickup to 3
-        // shows 0.75.
-        mShieldAnimation.SetAlpha(mShield / 5.0f);
+        // Alpha follows shield strength, as in IncreaseShield.
+        mShieldAnimation.SetAlpha(mShield / 4.0f);
 	}
 
 	private void SetShieldGraphics(bool active)
