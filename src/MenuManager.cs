@@ -1,17 +1,5 @@
 using UnityEngine;
 
-enum MenuState
-{
-	MainMenu,
-	LevelSelection,
-	Options,
-	Credits,
-	HighScore,
-	Intro,
-	ToMainMenu,
-	LoadLevel
-}
-
 public class MenuManager : MonoBehaviour 
 {
 	private float mIntroTimer			= 3.3f;
