@@ -17,4 +17,18 @@ public class HighScoreTests : GameTest
 		Assert.Equal(700, PlayerPrefs.GetInt("TBScore1"));
 		Assert.Equal(300, PlayerPrefs.GetInt("TBScore3"));
 	}
+
+	[Fact]
+	public void ATieGoesBelowAndAScoreUnderTheFifthIsNotPlaced()
+	{
+		for (int i = 0; i < 5; i++)
+		{
+			PlayerPrefs.SetInt("TBScore" + i, 500 - i * 100);
+		}
+		OpenFeintTest.Initiate();
+
+		Assert.Equal(2, HighScore.CheckNewHighScore(400));
+		Assert.Equal(-1, HighScore.CheckNewHighScore(150));
+		Assert.Equal(new[] { 500, 400, 400, 300, 200 }, HighScore.GetScores());
+	}
 }

@@ -218,7 +218,8 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Print("error " + e.InnerException.GetType().Name + ": " + e.InnerException.Message + " (" + component.GetType().Name + "." + message + ")\n" + e.InnerException.StackTrace);
+				string where = (e.InnerException.StackTrace ?? "").Trim().Split('\n')[0];
+				Print("error " + e.InnerException.GetType().Name + ": " + e.InnerException.Message + " (" + component.GetType().Name + "." + message + ") " + where);
 			}
 		}
 
@@ -244,7 +245,7 @@ namespace UnityEngine
 
 		private static bool IsLive(MonoBehaviour behaviour)
 		{
-			return !behaviour.mDestroyed && behaviour.mEnabled && behaviour.gameObject.mActive && mObjects.Contains(behaviour.gameObject);
+			return !behaviour.mDestroyed && behaviour.mEnabled && behaviour.gameObject.mActive;
 		}
 
 		private static void Send(string message)

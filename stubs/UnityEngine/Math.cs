@@ -25,11 +25,6 @@ namespace UnityEngine
 			get { return new Vector2(1, 0); }
 		}
 
-		public static Vector2 operator +(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x + b.x, a.y + b.y);
-		}
-
 		public static Vector2 operator -(Vector2 a, Vector2 b)
 		{
 			return new Vector2(a.x - b.x, a.y - b.y);
@@ -193,11 +188,6 @@ namespace UnityEngine
 		public static int Min(int a, int b)
 		{
 			return a < b ? a : b;
-		}
-
-		public static float Max(float a, float b)
-		{
-			return a > b ? a : b;
 		}
 
 		public static int Max(int a, int b)

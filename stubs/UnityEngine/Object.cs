@@ -52,21 +52,14 @@ namespace UnityEngine
 			return copy;
 		}
 
+		/// <summary>
+		/// The scripts destroy components only; a destroyed one gets no more callbacks.
+		/// </summary>
 		public static void Destroy(Object obj)
 		{
-			GameObject gameObject = obj as GameObject;
-			if (gameObject == null)
-			{
-				Component component = (Component)obj;
-				component.mDestroyed = true;
-				component.gameObject.mComponents.Remove(component);
-				return;
-			}
-			foreach (Component component in gameObject.mComponents)
-			{
-				component.mDestroyed = true;
-			}
-			Engine.mObjects.Remove(gameObject);
+			Component component = (Component)obj;
+			component.mDestroyed = true;
+			component.gameObject.mComponents.Remove(component);
 		}
 	}
 
