@@ -62,7 +62,8 @@ public static class Scenes
 		logic.mHQ = Sheet(2048);
 		logic.mLQ = Sheet(1024);
 
-		// Depths: 0 hearts, 1 effects, 2 player, boss, bombs and battery, 3 enemies, 5 backgrounds.
+		// Depths: 0 hearts, 1 effects, 2 player, boss, bombs and battery, 3 enemies, 4 road,
+		// 5 sky and far layers.
 		Player player = Add<Player>("Player", 2);
 		player.gameObject.AddComponent<AudioSource>();
 		player.mSpriteAnimation = Sprite<SpriteAnimation>(player.gameObject, 2, 21, 10, 2);
@@ -75,9 +76,9 @@ public static class Scenes
 		logic.mPlayer = player;
 
 		BackgroundManager backgrounds = Add<BackgroundManager>("Backgrounds", 1);
-		backgrounds.mBackgroundPrefabs = new BackgroundSprite[] { Background("Road", 17, 5, 1), Background("Hills", 18, 20, 0.5f), Background("Clouds", 19, 20, 0.25f) };
-		backgrounds.mSkyPrefab = Background("Sky", 20, 12, 0).gameObject;
-		backgrounds.mLQBackgroundPrefab = Background("LowQualityBackground", 20, 20, 1);
+		backgrounds.mBackgroundPrefabs = new BackgroundSprite[] { Background("Road", 4, 17, 5, 1), Background("Hills", 5, 18, 20, 0.5f), Background("Clouds", 5, 19, 20, 0.25f) };
+		backgrounds.mSkyPrefab = Background("Sky", 5, 20, 12, 0).gameObject;
+		backgrounds.mLQBackgroundPrefab = Background("LowQualityBackground", 5, 20, 20, 1);
 		logic.mBackgroundManager = backgrounds;
 
 		EnemyManager enemies = Add<EnemyManager>("Enemies", 1);
@@ -174,9 +175,9 @@ public static class Scenes
 		return go;
 	}
 
-	private static BackgroundSprite Background(string name, int row, float width, float moveRate)
+	private static BackgroundSprite Background(string name, int depth, int row, float width, float moveRate)
 	{
-		BackgroundSprite background = Sprite<BackgroundSprite>(Engine.Prefab(name), 5, row, 0, width);
+		BackgroundSprite background = Sprite<BackgroundSprite>(Engine.Prefab(name), depth, row, 0, width);
 		background.mMoveRate = moveRate;
 		return background;
 	}

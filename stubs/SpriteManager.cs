@@ -12,9 +12,9 @@ public class SpriteManager : MonoBehaviour
 	public ArrayList activeBlocks = new ArrayList();
 	public ArrayList activeBillboards = new ArrayList();
 
-	protected Vector3[] vertices = new Vector3[0];
-	protected Vector2[] UVs = new Vector2[0];
-	protected Color[] colors = new Color[0];
+	protected internal Vector3[] vertices = new Vector3[0];
+	protected internal Vector2[] UVs = new Vector2[0];
+	protected internal Color[] colors = new Color[0];
 	protected int[] triIndices = new int[0];
 
 	protected internal bool vertCountChanged;
@@ -55,21 +55,6 @@ public class SpriteManager : MonoBehaviour
 	{
 		return new Vector2(x / (float)material.mainTexture.width, y / (float)material.mainTexture.height);
 	}
-
-	internal Vector3[] Vertices
-	{
-		get { return vertices; }
-	}
-
-	internal Vector2[] UVArray
-	{
-		get { return UVs; }
-	}
-
-	internal Color[] Colors
-	{
-		get { return colors; }
-	}
 }
 
 public class Sprite
@@ -105,7 +90,7 @@ public class Sprite
 		set
 		{
 			mLowerLeftUV = value;
-			Vector2[] uvs = manager.UVArray;
+			Vector2[] uvs = manager.UVs;
 			uvs[mv1] = new Vector2(value.x, value.y + uvDimensions.y);
 			uvs[mv2] = value;
 			uvs[mv3] = new Vector2(value.x + uvDimensions.x, value.y);
@@ -132,7 +117,7 @@ public class Sprite
 	/// </summary>
 	public void Transform()
 	{
-		Vector3[] vertices = manager.Vertices;
+		Vector3[] vertices = manager.vertices;
 		Vector3 position = clientTransform.position;
 		vertices[mv1] = mHidden ? Vector3.zero : position + v1;
 		vertices[mv2] = mHidden ? Vector3.zero : position + v2;
@@ -142,7 +127,7 @@ public class Sprite
 
 	public void SetColor(Color color)
 	{
-		Color[] colors = manager.Colors;
+		Color[] colors = manager.colors;
 		colors[mv1] = color;
 		colors[mv2] = color;
 		colors[mv3] = color;

@@ -74,6 +74,11 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>
+		/// One frame of 1/30 s: Start on every live script not started yet (all before any Update),
+		/// Update, LateUpdate, the sounds' clocks, OnPreRender on each camera's object, OnGUI, and
+		/// then a level load that was asked for.
+		/// </summary>
 		public static void Frame()
 		{
 			Time.frameCount++;
