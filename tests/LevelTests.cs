@@ -91,6 +91,7 @@ public class LevelTests : PlayTest
 	[Fact]
 	public void KillsRaiseTheSpeedStageAndFiveLandedPunchesBringThunderUp()
 	{
+		PlayerPrefs.SetInt("ThunderUps", 99);
 		PlayWithoutGuides(1);
 		KillNext();
 		KillNext();
@@ -104,6 +105,8 @@ public class LevelTests : PlayTest
 		KillNext();
 		Run("wait 0.1");
 		Assert.Single(Sprites("ThunderUp"));
+		Assert.Contains("openfeint achievement 909142\n", Output);
+		Assert.Contains("openfeint achievement 911882\n", Output);
 	}
 
 	[Fact]
