@@ -169,8 +169,9 @@ public static class Scenes
 	private static GameObject Enemy(string name, GestureAction kill, int row)
 	{
 		GameObject go = Engine.Prefab(name);
-		go.AddComponent<Enemy>().mKillAction = kill;
-		go.GetComponent<Enemy>().mHover = name.StartsWith("Ufo");
+		Enemy enemy = go.AddComponent<Enemy>();
+		enemy.mKillAction = kill;
+		enemy.mHover = name.StartsWith("Ufo");
 		Sprite<SpriteAnimation>(go, 3, row, 4, 1.5f);
 		return go;
 	}
@@ -251,12 +252,8 @@ public static class Scenes
 
 	private static Object Asset(Type type, string name)
 	{
-		Object asset = type == typeof(AudioClip) ? new AudioClip() : type == typeof(Font) ? new Font() : (Object)new Texture2D(1, 1);
+		Object asset = type == typeof(AudioClip) ? new AudioClip { length = 2 } : type == typeof(Font) ? new Font() : (Object)new Texture2D(1, 1);
 		asset.name = name;
-		if (asset is AudioClip)
-		{
-			((AudioClip)asset).length = 2;
-		}
 		return asset;
 	}
 }

@@ -135,7 +135,7 @@ public class LevelTests : PlayTest
 		PlayWithoutGuides(1);
 		Player player = Engine.Components<Player>()[0];
 		LinkedSpriteManager sprites = Engine.Components<LinkedSpriteManager>()[0];
-		Sprite shield = (Sprite)sprites.activeBlocks.ToArray().GetValue(Array.FindIndex(sprites.activeBlocks.ToArray(), delegate(object s) { return ((Sprite)s).clientTransform == player.mShieldAnimation.transform; }));
+		Sprite shield = (Sprite)Array.Find(sprites.activeBlocks.ToArray(), delegate(object s) { return ((Sprite)s).clientTransform == player.mShieldAnimation.transform; });
 		player.IncreaseShield();
 		player.IncreaseShield();
 		player.IncreaseShield();
