@@ -4,8 +4,9 @@ using Xunit;
 public class EndSceneTests : PlayTest
 {
 	[Fact]
-	public void TheCreditsSlideInAndATapAfterTheWaitReturnsToTheMainMenu()
+	public void TheCreditsSlideInAndATapAfterTheWaitReturnsToTheMainMenuAndPressesNothingThere()
 	{
+		ToMainMenu();
 		Engine.LoadScene("EndCredits");
 		Run("tap 400 240", "wait 1");
 		Assert.Equal("EndCredits", Application.loadedLevelName);
@@ -14,5 +15,7 @@ public class EndSceneTests : PlayTest
 		WaitFor("texture 0 0 800 480 mCredits", 10);
 		Run("tap 400 240");
 		Assert.EndsWith("scene MainMenu\n", Output);
+		Assert.True(Shows("button 320 222 160 96 mCredits"));
+		Assert.False(Shows("texture 0 0 800 384 mCreditsDisplay"));
 	}
 }

@@ -28,7 +28,7 @@ public class MenuTests : PlayTest
 	{
 		ToMainMenu();
 		Run("key Escape");
-		Assert.EndsWith("quit\n", Output);
+		Assert.EndsWith("promotion\nquit\n", Output);
 	}
 
 	[Fact]

@@ -43,6 +43,7 @@ namespace UnityEngine
 				return;
 			}
 			mObjects.Clear();
+			Input.mPressInScene = false;
 			mLevelName = name;
 			Print("scene " + name);
 			mBuilding = true;
@@ -135,6 +136,8 @@ namespace UnityEngine
 		public static void Press(float x, float y)
 		{
 			Move(x, y);
+			Input.mPressPosition = Input.mPosition;
+			Input.mPressInScene = true;
 			Input.mHeld = true;
 			Input.mDown = true;
 		}
@@ -303,6 +306,8 @@ namespace UnityEngine
 		internal static bool mHeld;
 		internal static bool mDown;
 		internal static bool mUp;
+		internal static Vector3 mPressPosition;
+		internal static bool mPressInScene;
 		internal static List<KeyCode> mKeys = new List<KeyCode>();
 
 		public static Vector3 mousePosition
@@ -358,6 +363,10 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
+			if (Engine.HasQuit)
+			{
+				return;
+			}
 			Engine.Print("quit");
 			Engine.HasQuit = true;
 		}

@@ -1,6 +1,7 @@
 // Stand-in for Unity 3's immediate-mode GUI (GUI, GUISkin, GUIStyle, GUIStyleState, TextAnchor,
 // GUIText); not the engine. Nothing is drawn: each call of a frame is recorded as a line of text,
-// and GUI.Button is true in the event pass of the frame the touch is released inside its rect.
+// and GUI.Button is true in the event pass of the frame a touch pressed inside its rect in this
+// scene is released inside it.
 namespace UnityEngine
 {
 	public static class GUI
@@ -29,7 +30,9 @@ namespace UnityEngine
 		{
 			Record("button", position, content);
 			Vector3 touch = Input.mousePosition;
-			return !mRepaint && Input.mUp && position.Contains(new Vector2(touch.x, Screen.height - touch.y));
+			Vector3 press = Input.mPressPosition;
+			return !mRepaint && Input.mUp && Input.mPressInScene && position.Contains(new Vector2(press.x, Screen.height - press.y))
+				&& position.Contains(new Vector2(touch.x, Screen.height - touch.y));
 		}
 
 		public static void Label(Rect position, string text)
