@@ -39,7 +39,8 @@ public class Enemy : MonoBehaviour
 	{
 		mTransform = transform;
 		
-		mPosition = GameLogic.SpawnPoint;
+		// Start runs after the first Activate, so the position it set is kept.
+		mPosition = mTransform.position;
 		
 		mStartY = mPosition.y;
 	}
@@ -127,6 +128,7 @@ public class Enemy : MonoBehaviour
 	{
 		gameObject.SetActiveRecursively(true);
 		mPosition = GameLogic.SpawnPoint + new Vector3(0,0,-3);
+		mStartY = mPosition.y;
 		
 		mTransform.position = mPosition;
 		
@@ -148,6 +150,7 @@ public class Enemy : MonoBehaviour
 		gameObject.SetActiveRecursively(true);
 
 		mPosition = pos;
+		mStartY = mPosition.y;
 		mTransform.position = mPosition;
 		
 		mDead = false;

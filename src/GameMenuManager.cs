@@ -177,7 +177,8 @@ public class GameMenuManager : MonoBehaviour {
 	}
 	
 	private void GUIGuide(){
-		if(!Options.GuidesOn){
+		// A level without guide pages goes straight to play, as with the guides off.
+		if(!Options.GuidesOn || mGuides.Length == 0){
 			for(int i = 0; i < mGuides.Length; i++){
 				mGuides[i].Deactivate();
 				// Destroy on the component removes GuidePage, not its GameObject.

@@ -55,6 +55,8 @@ static public class Gesture
         }
         else
         {
+            // A release still past the sensitivity ends the swipe, so the next tap is not swallowed.
+            mHasPunched = false;
             return GestureAction.Nothing;
         }
         mHasPunched = true;

@@ -403,10 +403,6 @@ public class MenuManager : MonoBehaviour
 		}
 		else
 		{
-			// This second decrement on top of the one in Intro makes the post-logo timer run
-			// faster while the label is drawn.
-			mIntroTimer -= Time.deltaTime;
-
 			// Holds a blank gap of 1.9 s after the studio logo before the title art shows.
 			if (mIntroTimer > -1.9f)
 			{

@@ -9,10 +9,11 @@ public class MusicManager : MonoBehaviour
     public AudioSource mLoseMusic;
 
     /// <summary>
-    /// One blend value is shared, so a run blend and a boss blend started together would both
-    /// advance it and finish early.
+    /// The run and boss blends each keep their own value, so one started during the other
+    /// neither resets nor speeds it.
     /// </summary>
     private float mBlendValue;
+    private float mBossBlendValue;
     private bool mToRun;
     private bool mToBoss;
     public float mVolume = 0.35f;
@@ -46,10 +47,10 @@ public class MusicManager : MonoBehaviour
         }
         if (mToBoss)
         {
-            mBlendValue += Time.deltaTime;
-            mRunMusic.volume = (1.0f - mBlendValue) * mVolume;
-            mBossMusic.volume = Mathf.Min(mBlendValue, 1.0f) * mVolume;
-            if (mBlendValue >= 1.0f)
+            mBossBlendValue += Time.deltaTime;
+            mRunMusic.volume = (1.0f - mBossBlendValue) * mVolume;
+            mBossMusic.volume = Mathf.Min(mBossBlendValue, 1.0f) * mVolume;
+            if (mBossBlendValue >= 1.0f)
             {
                 mToBoss = false;
                 mRunMusic.Stop();
@@ -73,7 +74,7 @@ public class MusicManager : MonoBehaviour
     public void ToBoss()
     {
         mBossMusic.Play();
-        mBlendValue = 0.0f;
+        mBossBlendValue = 0.0f;
         mToBoss = true;
     }
 

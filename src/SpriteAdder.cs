@@ -26,12 +26,14 @@ public class SpriteAdder
 
     public void Add(SpriteAnimation sprite)
     {
-        mSprites[sprite.mDepth * mDepthSize + mNextEmpty[sprite.mDepth]] = sprite;
-        mNextEmpty[sprite.mDepth]++;
-        if (mNextEmpty[sprite.mDepth] > mDepthSize)
+        // A full depth takes no more sprites, so the next depth's slots are never overwritten.
+        if (mNextEmpty[sprite.mDepth] >= mDepthSize)
         {
             Debug.Log("SpriteAdder Error: Overflow in adding to depth: " + sprite.mDepth);
+            return;
         }
+        mSprites[sprite.mDepth * mDepthSize + mNextEmpty[sprite.mDepth]] = sprite;
+        mNextEmpty[sprite.mDepth]++;
     }
 
     public void TransferAll(SpriteManager spriteManager)

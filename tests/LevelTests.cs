@@ -71,6 +71,41 @@ public class LevelTests : PlayTest
 	}
 
 	[Fact]
+	public void ALevelWithoutGuidePagesGoesStraightToPlay()
+	{
+		Engine.LoadScene("EndlessLevel");
+		foreach (GuidePage guide in Engine.Components<GuidePage>())
+		{
+			guide.gameObject.SetActiveRecursively(false);
+		}
+		Run("wait 0.2");
+		Assert.False(GameLogic.IsPaused);
+		Assert.True(Shows("sound WalkMusic"));
+		Assert.True(Shows("button 600 0 200 96 mMenu"));
+	}
+
+	[Fact]
+	public void AnEnemyKeepsWhereItIsActivatedAndHoversAboutThatHeight()
+	{
+		PlayWithoutGuides(1);
+		Enemy ufo = EnemyManager.Local.AddGuideEnemy(2);
+		Run("wait 0.1");
+		Assert.InRange(ufo.Position.x, 1f, 2f);
+		Assert.InRange(ufo.Position.y, 1.75f, 2.25f);
+
+		ufo.Deactivate();
+		ufo.Activate();
+		Run("wait 0.1");
+		Assert.InRange(ufo.Position.y, -0.25f, 0.25f);
+		ufo.Activate(true, new Vector3(2, 2, 0));
+		Run("wait 0.1");
+		Assert.InRange(ufo.Position.y, 1.75f, 2.25f);
+
+		ufo.Deactivate();
+		Assert.Equal(-3f, WaitForTarget(3).Position.z);
+	}
+
+	[Fact]
 	public void ARightSwipeKillsTheEnemyInRangeAndAWrongOneDoesNot()
 	{
 		PlayWithoutGuides(1);
@@ -226,6 +261,24 @@ public class LevelTests : PlayTest
 		Run("wait 0.2");
 		Assert.NotEqual(player, Sprites("Player ")[0]);
 		Assert.True(Shows("text \"29.999998\""));
+	}
+
+	[Fact]
+	public void ADepthPastItsFiftyFiveSpritesTakesNoMoreAndTheNextDepthKeepsItsOwn()
+	{
+		Engine.LoadScene("Level01");
+		GameObject effect = Engine.Components<EffectManager>()[0].mAttackPrefabs[0];
+		for (int i = 0; i < 56; i++)
+		{
+			UnityEngine.Object.Instantiate(effect);
+		}
+		Run("wait 0.1");
+		LinkedSpriteManager sprites = Engine.Components<LinkedSpriteManager>()[0];
+		foreach (SpriteAnimation animation in Engine.Components<SpriteAnimation>().FindAll(delegate(SpriteAnimation s) { return s.mDepth == 2; }))
+		{
+			Assert.Contains(sprites.activeBlocks.ToArray(), delegate(object s) { return ((Sprite)s).clientTransform == animation.transform; });
+		}
+		Assert.Contains("log SpriteAdder Error: Overflow in adding to depth: 1\n", Output);
 	}
 
 	[Fact]
