@@ -46,7 +46,7 @@ public class GameMenuManager : MonoBehaviour {
 		mGMBack = new Rect(Screen.width/2 - Screen.width/8, Screen.height/2 -  Screen.height/10, Screen.width/4, Screen.height/5);
 		mLCRect = new Rect(0, 0, Screen.width, Screen.height);
 		mLFMainMenu = new Rect(0, Screen.height/5, Screen.width/4, Screen.height/5);
-		mLFRetry = new Rect(Screen.width/2 - Screen.width/8, Screen.height/2 -  Screen.height/10, Screen.width/4, (int)(Screen.height/5));
+		mLFRetry = new Rect(Screen.width/2 - Screen.width/8, Screen.height/2 -  Screen.height/10, Screen.width/4, Screen.height/5);
 		mHSMainMenu = new Rect(0, Screen.height/5, Screen.width/4, Screen.height/5);
 		mHSRetry = new Rect(20, Screen.height/5*4, Screen.width - 40, Screen.height/5);
 		// This uses integer division. A height of 700 gives rows 100 apart.

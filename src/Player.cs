@@ -226,8 +226,7 @@ public class Player : MonoBehaviour
 			// punch resets it to zero.
 			if (GameLogic.ReportKill())
 			{
-				var position = mTransform.position;
-				GameLogic.BangPerfectPunch(position.y);
+				GameLogic.BangPerfectPunch(mTransform.position.y);
 				mPerfectsInRow++;
 
 				if (mPerfectsInRow >= 3)
