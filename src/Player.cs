@@ -370,7 +370,7 @@ public class Player : MonoBehaviour
 		mGUI.SetShield(mShield);
 
 	    // Alpha follows shield strength, e.g. 2 of 4 gives 0.5.
-	    mShieldAnimation.SetAlpha(mShield / 4.0f);
+	    mShieldAnimation.SetAlpha((float)mShield / mMaxShield);
 	}
 
 	private void DecreaseShield()
@@ -384,7 +384,7 @@ public class Player : MonoBehaviour
 		mGUI.SetShield(mShield);
 
         // Alpha follows shield strength, as in IncreaseShield.
-        mShieldAnimation.SetAlpha(mShield / 4.0f);
+        mShieldAnimation.SetAlpha((float)mShield / mMaxShield);
 	}
 
 	private void SetShieldGraphics(bool active)

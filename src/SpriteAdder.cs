@@ -7,7 +7,7 @@ public class SpriteAdder
     /// 6 depths times 55 slots gives 330. Depth d owns slots d*55 to d*55+54, and mDepth must be 0
     /// to 5.
     /// </summary>
-    private SpriteAnimation[] mSprites = new SpriteAnimation[330];
+    private SpriteAnimation[] mSprites = new SpriteAnimation[mDepths * mDepthSize];
 
     private const int mDepths = 6;
     private const int mDepthSize = 55;
