@@ -272,21 +272,21 @@ public class BackgroundManager : MonoBehaviour
 	{
 	    if(Options.ShowBackgrounds)
 	    {
-			int num = 0;
+			int count = 0;
 			for(int i = 0; i < (index==0?mRoadInstances:mBackgroundInstances); ++i)
 			{
-				num += mBackgrounds[GetOffsetIndex(index) + i].gameObject.active?1:0;
+				count += mBackgrounds[GetOffsetIndex(index) + i].gameObject.active?1:0;
 			}
-			return num;
+			return count;
 		}
 	    else
 	    {
-			int num = 0;
+			int count = 0;
 			for(int i = 0; i < mLQBackgrounds.Length; ++i)
 			{
-				num += mLQBackgrounds[i].gameObject.active?1:0;
+				count += mLQBackgrounds[i].gameObject.active?1:0;
 			}
-			return num;
+			return count;
 	    }
 	}
 	#endregion

@@ -171,9 +171,9 @@ public class EffectManager : MonoBehaviour
 	
 	private void DeactivateAll()
 	{
-		foreach(SpriteAnimation i in mAttacks)
+		foreach(SpriteAnimation attack in mAttacks)
 		{
-			i.Deactivate();
+			attack.Deactivate();
 		}
 	}
 }

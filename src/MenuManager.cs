@@ -114,43 +114,43 @@ public class MenuManager : MonoBehaviour
 
 	void CreateMainMenu()
 	{
-		float mTopInset = 20;
+		float topInset = 20;
 		mRMainMenu = new Rect[9];
 
-		mRMainMenu[0]	= new Rect(20, mTopInset, Screen.width/2 - 40, Screen.height/5);
-		mRMainMenu[1]	= new Rect(20 + Screen.width/2, mTopInset, Screen.width/2 - 40, Screen.height/5);
-		mTopInset		+= Screen.height / 5 + 5;
-		mRMainMenu[2]	= new Rect(20, mTopInset, Screen.width/2 - 40, Screen.height/5);
-		mRMainMenu[3]	= new Rect(20 + Screen.width/2, mTopInset, Screen.width/2 - 40, Screen.height/5);
-		mTopInset		+= Screen.height / 5 + 5;
+		mRMainMenu[0]	= new Rect(20, topInset, Screen.width/2 - 40, Screen.height/5);
+		mRMainMenu[1]	= new Rect(20 + Screen.width/2, topInset, Screen.width/2 - 40, Screen.height/5);
+		topInset		+= Screen.height / 5 + 5;
+		mRMainMenu[2]	= new Rect(20, topInset, Screen.width/2 - 40, Screen.height/5);
+		mRMainMenu[3]	= new Rect(20 + Screen.width/2, topInset, Screen.width/2 - 40, Screen.height/5);
+		topInset		+= Screen.height / 5 + 5;
 
-		mRMainMenu[4]	= new Rect(Screen.width/2 - Screen.width/10, mTopInset,
+		mRMainMenu[4]	= new Rect(Screen.width/2 - Screen.width/10, topInset,
 					Screen.width/5, Screen.height/5);
 		mRMainMenu[6]	= new Rect(Screen.width/2 - Screen.width/10, Screen.height - 1.8f * (Screen.height/5),
 					Screen.width/5, Screen.height/5);
-		mTopInset		+= Screen.height / 8;
-		mRMainMenu[5]	= new Rect(Screen.width - 1.5f * Screen.height/5, mTopInset,
+		topInset		+= Screen.height / 8;
+		mRMainMenu[5]	= new Rect(Screen.width - 1.5f * Screen.height/5, topInset,
 					1.5f * Screen.height/5, 2 * Screen.height/5);
 
 		mRMainMenu[7] 	= new Rect(0, Screen.height - Screen.height/6,
 								Screen.height/6, Screen.height/6);
 
-		mRMainMenu[8]	= new Rect(20, mTopInset, Screen.width/2 - 40, Screen.height/5);
+		mRMainMenu[8]	= new Rect(20, topInset, Screen.width/2 - 40, Screen.height/5);
 	}
 
 	void CreateLevelSelection()
 	{
-		float mWidth = Screen.width/3;
-		float mHeight = Screen.height/3;
+		float width = Screen.width/3;
+		float height = Screen.height/3;
 		mRLevelSelect = new Rect[7];
 
 		for (int i = 0; i < 6; i++)
 		{
 			// Three columns by two rows; the third row holds the back button across the full
 			// width.
-			mRLevelSelect[i]	= new Rect(i%3 * mWidth, i/3 * mHeight, mWidth, mHeight);
+			mRLevelSelect[i]	= new Rect(i%3 * width, i/3 * height, width, height);
 		}
-		mRLevelSelect[6]	= new Rect(0, 2 * mHeight, Screen.width, mHeight);
+		mRLevelSelect[6]	= new Rect(0, 2 * height, Screen.width, height);
 	}
 
 	void CreateOptions()
@@ -172,13 +172,13 @@ public class MenuManager : MonoBehaviour
 
 	void CreateHighscore()
 	{
-		float mHeight	= Screen.height/7;
+		float height	= Screen.height/7;
 
 		mRHighscore = new Rect[6];
 
 		for (int i = 0; i < 5; i++)
 		{
-			mRHighscore[i]	= new Rect(0, i * mHeight, Screen.width, mHeight);
+			mRHighscore[i]	= new Rect(0, i * height, Screen.width, height);
 		}
 		mRHighscore[5]	= new Rect(20, Screen.height/5 * 4, Screen.width - 40, Screen.height/5);
 	}
@@ -373,7 +373,7 @@ public class MenuManager : MonoBehaviour
 
 	void ShowHighScore()
 	{
-		int[] mScores = HighScore.GetScores();
+		int[] scores = HighScore.GetScores();
 
 		// Achievement check runs once per scene load, not every GUI pass.
 		if(!mCheckedAchievementScore)
@@ -383,9 +383,9 @@ public class MenuManager : MonoBehaviour
 		}
 
 		// Drawn labels must not exceed the five rects before the back button slot.
-		for (int i = 0; i < mScores.Length; i++)
+		for (int i = 0; i < scores.Length; i++)
 		{
-			GUI.Label(mRHighscore[i], mScores[i].ToString());
+			GUI.Label(mRHighscore[i], scores[i].ToString());
 		}
 		if (GUI.Button(mRHighscore[5], mMainMenu) || mBackKeyDown)
 		{
@@ -542,7 +542,7 @@ public class MenuManager : MonoBehaviour
 
 	void ToMainMenu()
 	{
-		float mAlpha 	= 0f;
+		float alpha 	= 0f;
 
 		mFadePlane.SetActiveRecursively(true);
 
@@ -554,7 +554,7 @@ public class MenuManager : MonoBehaviour
 		if (mFadeTimer >= 0)
 		{
 			mFadeTimer +=Time.deltaTime;
-			mAlpha = Mathf.Clamp(mFadeTimer, 0, 1);
+			alpha = Mathf.Clamp(mFadeTimer, 0, 1);
 			if (mFadeTimer >= 1)
 			{
 				// Going negative also stops Update and OnGUI from running the intro during the
@@ -566,7 +566,7 @@ public class MenuManager : MonoBehaviour
 		else
 		{
 			mFadeTimer +=Time.deltaTime;
-			mAlpha = Mathf.Abs(mFadeTimer);
+			alpha = Mathf.Abs(mFadeTimer);
 			if (mFadeTimer >= 0)
 			{
 				mFadePlane.SetActiveRecursively(false);
@@ -574,7 +574,7 @@ public class MenuManager : MonoBehaviour
 			}
 		}
 
-		mFadePlane.renderer.material.SetColor("_TintColor", new Color(0, 0, 0, mAlpha));
+		mFadePlane.renderer.material.SetColor("_TintColor", new Color(0, 0, 0, alpha));
 	}
 
 	void LoadLevel()
