@@ -48,7 +48,8 @@ public class ComicPage : MonoBehaviour {
 		// since the last touch.
 		if(Input.GetMouseButtonDown(0)){
 			mPrevPos = Input.mousePosition;
-		}		Vector3 movePos = Input.mousePosition - mPrevPos;
+		}
+		Vector3 movePos = Input.mousePosition - mPrevPos;
 		mPrevPos = Input.mousePosition;
 		movePos *= mMoveSense;
 		mComicRect[0].x += movePos.x;
